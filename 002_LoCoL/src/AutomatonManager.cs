@@ -172,7 +172,7 @@ namespace LoCoL
 		{
 			// Queues are created lazily, and only for IDs that exist, so a message cannot be
 			// queued for an unknown automaton.
-			if (Automatons[automatonID] == null)
+			if ((object)Automatons[automatonID] == null)
 				throw new AutomatonManagerException("Автомат с таким ID отсутствует в системе.");
 
 			Queue queue;

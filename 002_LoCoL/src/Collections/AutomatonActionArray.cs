@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Runtime.Serialization;
+using LoCoL.Exceptions;
 
 namespace LoCoL.Collections
 {

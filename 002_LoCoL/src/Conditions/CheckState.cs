@@ -70,7 +70,7 @@ namespace LoCoL.Conditions
 			// automaton in the same system.
 			Automaton checkedAutomaton = automaton.Manager.Automatons[(int)this[0]];
 
-			if (checkedAutomaton == null)
+			if ((object)checkedAutomaton == null)
 				throw new CheckValidException("Менеджер автоматов не содержит автомат с ID==" + this[0] + ".");
 
 			if (checkedAutomaton.States[(int)this[1]]==null)
