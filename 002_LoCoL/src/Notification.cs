@@ -31,7 +31,7 @@ namespace LoCoL
 
 		protected Notification(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
-			m_Type = (NotificationType)info.GetValue("NotificationType", typeof(NotificationType));
+			m_Type = (NotificationType)(int)info.GetValue("NotificationType", typeof(int));
 			// The cache is not serialized; variants are created again on demand.
 			m_AllTypes = new Notification[Enum.GetValues(typeof(NotificationType)).Length];
 		}
@@ -39,7 +39,7 @@ namespace LoCoL
 		public override void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			base.GetObjectData (info, context);
-			info.AddValue("NotificationType", m_Type);
+			info.AddValue("NotificationType", (int)m_Type);
 		}
 
 		public NotificationType Type

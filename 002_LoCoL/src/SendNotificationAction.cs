@@ -35,14 +35,14 @@ namespace LoCoL
 		protected SendNotificationAction(SerializationInfo info, StreamingContext context)
 		{
 			m_NotificationID = (int)info.GetValue("NotificationID", typeof(int));
-			m_NotificationType = (NotificationType)info.GetValue("NotificationType", typeof(NotificationType));
+			m_NotificationType = (NotificationType)(int)info.GetValue("NotificationType", typeof(int));
 			m_ToAutomatonID = (int)info.GetValue("ToAutomatonID", typeof(int));
 		}
 	
 		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			info.AddValue("NotificationID", m_NotificationID);
-			info.AddValue("NotificationType", m_NotificationType);
+			info.AddValue("NotificationType", (int)m_NotificationType);
 			info.AddValue("ToAutomatonID", m_ToAutomatonID);
 		}
 

@@ -89,7 +89,7 @@ namespace LoCoL
 			m_To = (int)info.GetValue("To", typeof(int));
 			m_Priority = (int)info.GetValue("Priority", typeof(int));
 
-			m_Condition = (Conditions.Condition)info.GetValue("Condition", typeof(Conditions.Condition));
+			m_Condition = (Conditions.Condition)info.GetValue("Condition", typeof(object));
 			m_Actions = (AutomatonActionArray)info.GetValue("Actions", typeof(AutomatonActionArray));
 
 			// The handler on the actions is not serialized and has to be attached again after

@@ -57,7 +57,7 @@ namespace LoCoL.Collections
 			
 			for ( int i = 0; i < info.MemberCount; i++ )
 			{
-				IAutomatonAction action = (IAutomatonAction) info.GetValue( "Value_" + i, typeof( IAutomatonAction ) );
+				IAutomatonAction action = (IAutomatonAction) info.GetValue( "Value_" + i, typeof( object ) );
 				// Goes through Add, but no handler is attached yet during deserialization, so no
 				// Changed event fires.
 				Add( action );

@@ -34,7 +34,7 @@ namespace LoCoL.Collections
 			// Each entry is stored as "Value_i", so MemberCount equals the number of objects.
 			for(int i = 0; i < info.MemberCount; i++)
 			{
-				NamedObject namedObject = (NamedObject)info.GetValue("Value_" + i, typeof(NamedObject));
+				NamedObject namedObject = (NamedObject)info.GetValue("Value_" + i, typeof(object));
 				m_DeserializedObjects.Add(namedObject);
 			}
 		}

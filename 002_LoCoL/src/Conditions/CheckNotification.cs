@@ -25,7 +25,7 @@ namespace LoCoL.Conditions
 		/// </summary>
 		/// <param name="notificationID">ID уведомления</param>
 		/// <param name="notificationType">Тип уведомления</param>
-		public CheckNotification(int notificationID, NotificationType notificationType): base(notificationID, notificationType)
+		public CheckNotification(int notificationID, NotificationType notificationType): base(notificationID, (int)notificationType)
 		{
 		}
 
@@ -34,7 +34,7 @@ namespace LoCoL.Conditions
 		protected CheckNotification(
 			SerializationInfo info,
 			StreamingContext context)
-			: base(info, context, typeof(int), typeof(NotificationType))
+			: base(info, context, typeof(int), typeof(int))
 		{
 		}
 
