@@ -254,6 +254,8 @@ namespace LoCoL.Logs
 				m_Writer.WriteEndDocument();
 				// Closing the logger also closes the writer passed in by the caller.
 				m_Writer.Close();
+				// Закрытый поток больше не должен получать события менеджера.
+				m_Manager.UnregisterLogger(this);
 
 				m_Disposed = true;
 			}
