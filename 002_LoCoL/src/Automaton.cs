@@ -25,7 +25,7 @@ namespace LoCoL
 		Hashtable m_InputVariablesResults;
 		/// <summary>
 		/// Cache of priority-sorted transitions keyed by source state ID, rebuilt lazily and
-		/// cleared whenever the transition set changes.
+		/// cleared whenever the transition set or the state groups change.
 		/// </summary>
 		Hashtable m_TransitionsFromState;
 
@@ -66,6 +66,7 @@ namespace LoCoL
 
 			m_Groups = new StateGroupSet();
 			m_Groups.Changed += new ChangedEventHandler( RaiseChangedEvent );
+			m_Groups.Changed += new ChangedEventHandler( OnTransitionsChanged );
 
 			// transitions
 			m_Transitions = new TransitionSet();
@@ -111,6 +112,7 @@ namespace LoCoL
 
 			m_Groups = (StateGroupSet) info.GetValue( "Groups", typeof( StateGroupSet ) );
 			m_Groups.Changed += new ChangedEventHandler( RaiseChangedEvent );
+			m_Groups.Changed += new ChangedEventHandler( OnTransitionsChanged );
 
 			// transitions
 			m_Transitions = (TransitionSet) info.GetValue( "Transitions", typeof( TransitionSet ) );
@@ -164,8 +166,8 @@ namespace LoCoL
 		}
 
 		/// <summary>
-		/// Group membership changes do not clear this cache, so transitions from a group can stay
-		/// stale after its states change.
+		/// Clears the cached transitions when transitions or group membership change, so that
+		/// transitions from a group are tried from the states that join it.
 		/// </summary>
 		void OnTransitionsChanged( object sender, ChangedEventArgs e )
 		{

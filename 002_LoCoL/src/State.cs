@@ -24,8 +24,8 @@ namespace LoCoL
 
 		protected State(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
-			// Here Changed is not wired to the actions after deserialization.
 			m_Actions = (AutomatonActionArray)info.GetValue("Actions", typeof(AutomatonActionArray));
+			m_Actions.Changed += new ChangedEventHandler(RaiseChangedEvent);
 		}
 	
 		public override void GetObjectData(SerializationInfo info, StreamingContext context)
