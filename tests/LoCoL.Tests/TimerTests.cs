@@ -40,10 +40,10 @@ namespace LoCoL.Tests
 			AutomatonManager m = Model.Manager(io, a);
 			int[] ids = { 0 };
 
-			RunsUntilKilled(m, io, m.SetRunTimer(ids, 10), 1);
-			RunsUntilKilled(m, io, m.SetMessageTimer(ids, 10), 1);
+			RunsUntilKilled(m, io, m.SetRunTimer(ids, 20), 1);
+			RunsUntilKilled(m, io, m.SetMessageTimer(ids, 20), 1);
 			Assert.Equal(0, io.Count(2));
-			RunsUntilKilled(m, io, m.SetEventTimer(ids, 10), 2);
+			RunsUntilKilled(m, io, m.SetEventTimer(ids, 20), 2);
 
 			Assert.Throws<AutomatonManagerException>(() => m.KillTimer(99));
 		}
