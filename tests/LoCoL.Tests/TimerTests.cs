@@ -10,8 +10,8 @@ namespace LoCoL.Tests
 	public class TimerTests
 	{
 		/// <summary>
-		/// Waits (5 s at most) until output appears twice more, kills the timer and checks that
-		/// at most one callback already under way follows.
+		/// Waits (5 s at most) until output appears twice more, kills the timer and, once the
+		/// callbacks already queued have run, checks that no more follow.
 		/// </summary>
 		static void RunsUntilKilled(AutomatonManager m, TestIO io, int timerID, int output)
 		{
@@ -22,9 +22,10 @@ namespace LoCoL.Tests
 			Assert.True(io.Count(output) >= start + 2, "the timer did not run the automaton");
 
 			m.KillTimer(timerID);
+			Thread.Sleep(100);
 			int killed = io.Count(output);
 			Thread.Sleep(100);
-			Assert.InRange(io.Count(output), killed, killed + 1);
+			Assert.Equal(killed, io.Count(output));
 		}
 
 		[Fact]
