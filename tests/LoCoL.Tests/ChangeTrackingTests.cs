@@ -42,13 +42,10 @@ namespace LoCoL.Tests
 			TestIO io = new TestIO();
 			Automaton a = Model.Create(0, 2);
 			a.Transitions.Add(new Transition(0, "0->1", 0, 1, Model.X(0)));
-			AutomatonManager m = Model.RoundTrip(Model.Manager(io, a));
-			a = m.Automatons[0];
-			a.RegisterInput(io);
-			a.RegisterOutput(io);
+			AutomatonManager m = Model.Bind(Model.RoundTrip(Model.Manager(io, a)), io);
 			m.Run(0);
 
-			a.States[1].Actions.Add(new OutputAction(8, "z8"));
+			m.Automatons[0].States[1].Actions.Add(new OutputAction(8, "z8"));
 			io.Inputs[0] = true;
 			Assert.Throws<CheckValidException>(() => m.Run(0));
 		}

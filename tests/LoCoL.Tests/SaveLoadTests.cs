@@ -49,11 +49,7 @@ namespace LoCoL.Tests
 		static string Script(AutomatonManager m)
 		{
 			TestIO io = new TestIO();
-			foreach (Automaton x in m.Automatons)
-			{
-				x.RegisterInput(io);
-				x.RegisterOutput(io);
-			}
+			Model.Bind(m, io);
 			string trace = "";
 			Action<Action> step = run =>
 			{

@@ -79,8 +79,17 @@ namespace LoCoL.Tests
 		{
 			AutomatonManager m = new AutomatonManager();
 			foreach (Automaton a in automata)
-			{
 				m.Automatons.Add(a);
+			return Bind(m, io);
+		}
+
+		/// <summary>
+		/// Registers io as the input and the output of every automaton of m.
+		/// </summary>
+		public static AutomatonManager Bind(AutomatonManager m, TestIO io)
+		{
+			foreach (Automaton a in m.Automatons)
+			{
 				a.RegisterInput(io);
 				a.RegisterOutput(io);
 			}
