@@ -72,8 +72,8 @@ namespace LoCoL
 			// И подписываемся на изменение в коллекции уведомлений
 			m_Notifications.Changed += new ChangedEventHandler(RaiseChangedEvent);
 
-			// Создаем коллекцию таймеров
-			m_Timers = new Hashtable();
+			// Создаем синхронизированную коллекцию таймеров
+			m_Timers = Hashtable.Synchronized(new Hashtable());
 			// Создаем коллекцию очередей сообщений для автоматов
 			m_MessageQueues = Hashtable.Synchronized(new Hashtable());
 			// Начал ли система выполнять элементарный цикл
@@ -117,8 +117,8 @@ namespace LoCoL
 			m_Notifications = (NotificationSet)info.GetValue(NOTIFICATIONS, typeof(NotificationSet));
 			m_Notifications.Changed += new ChangedEventHandler(RaiseChangedEvent);
 
-			// Создаем коллекцию таймеров
-			m_Timers = new Hashtable();
+			// Создаем синхронизированную коллекцию таймеров
+			m_Timers = Hashtable.Synchronized(new Hashtable());
 			// Создаем коллекцию очередей сообщений для автоматов
 			m_MessageQueues = Hashtable.Synchronized(new Hashtable());
 			// Runtime state (cycle, queues, timers, checkers, loggers) is never serialized; a
@@ -178,11 +178,14 @@ namespace LoCoL
 			Queue queue;
 
 			// The table is synchronized, but this check and the insert are two separate steps, so
-			// the check-then-create step itself is not atomic.
-			if (m_MessageQueues[automatonID] == null)
-				m_MessageQueues[automatonID] = queue = Queue.Synchronized(new Queue());
-			else
-				queue = (Queue)m_MessageQueues[automatonID];
+			// they are done under the table's lock.
+			lock(m_MessageQueues.SyncRoot)
+			{
+				if (m_MessageQueues[automatonID] == null)
+					m_MessageQueues[automatonID] = queue = Queue.Synchronized(new Queue());
+				else
+					queue = (Queue)m_MessageQueues[automatonID];
+			}
 
 			return queue;
 		}
@@ -200,6 +203,9 @@ namespace LoCoL
 				// m_IsValid is true.
 				CheckValid();
 
+				if ((object)automaton == null)
+					throw new AutomatonManagerException("Автомат с таким ID отсутствует в системе.");
+
 				bool beginCycle = false;
 
 				// A run started outside a cycle opens a cycle of its own and closes it at the end;
@@ -210,34 +216,39 @@ namespace LoCoL
 					beginCycle = true;
 				}
 
-				// Running the same automaton twice in one cycle throws, which stops reentrant
-				// chains such as A raising an event on B, which then runs A again.
-				if (m_RunnedAutomatons.Contains(automaton))
-					throw new AutomatonManagerException("Нарушение реентабельности системы автоматов: " +
-						"Автомат " + automaton.ToString() + " вызван повторно в одном цикле.");
-				else
-					m_RunnedAutomatons.Add(automaton);
-
-				// Conditions read m_CurrentNotification through CheckNotification, so it is set
-				// only while the transition is being selected and carried out.
-				m_CurrentNotification = notification;
-
-				LogBeginNotificationProcessing(automaton, notification);
-
-				Transition transition = automaton.SelectTransition();
-				if (transition!=null)
+				try
 				{
-					automaton.DoTransition(transition);
+					// Running the same automaton twice in one cycle throws, which stops reentrant
+					// chains such as A raising an event on B, which then runs A again.
+					if (m_RunnedAutomatons.Contains(automaton))
+						throw new AutomatonManagerException("Нарушение реентабельности системы автоматов: " +
+							"Автомат " + automaton.ToString() + " вызван повторно в одном цикле.");
+					else
+						m_RunnedAutomatons.Add(automaton);
+
+					// Conditions read m_CurrentNotification through CheckNotification, so it is set
+					// only while the transition is being selected and carried out.
+					m_CurrentNotification = notification;
+
+					LogBeginNotificationProcessing(automaton, notification);
+
+					Transition transition = automaton.SelectTransition();
+					if (transition!=null)
+					{
+						automaton.DoTransition(transition);
+					}
+
+					LogEndNotificationProcessing(automaton, notification);
 				}
+				finally
+				{
+					// Сбрасывается и при исключении в условии или действии, иначе цикл,
+					// открытый этим запуском, остался бы открытым навсегда.
+					m_CurrentNotification = null;
 
-				LogEndNotificationProcessing(automaton, notification);
-
-				// If SelectTransition or DoTransition throws, this reset and EndCycle are skipped,
-				// so a self-opened cycle stays open and later BeginCycle and Reset calls throw.
-				m_CurrentNotification = null;
-
-				if (beginCycle)
-					EndCycle();
+					if (beginCycle)
+						EndCycle();
+				}
 			}
 		}
 
@@ -424,10 +435,14 @@ namespace LoCoL
 		public void Run(int automatonID)
 		{
 			// With an empty queue the reserved notification (ID 0) is delivered, so a plain run
-			// always has a notification.
-			int messageID = (MessageQueue(automatonID).Count == 0) ?
-				NOTIFICATION_ID : (int)MessageQueue(automatonID).Dequeue();
-			Run(Automatons[automatonID], Notifications[messageID].CreateMessage());
+			// always has a notification. Проверка и извлечение идут под одной блокировкой, чтобы
+			// два таймера не извлекли одно сообщение.
+			lock(this)
+			{
+				int messageID = (MessageQueue(automatonID).Count == 0) ?
+					NOTIFICATION_ID : (int)MessageQueue(automatonID).Dequeue();
+				Run(Automatons[automatonID], Notifications[messageID].CreateMessage());
+			}
 		}
 
 		/// <summary>
@@ -436,12 +451,13 @@ namespace LoCoL
 		/// <param name="checker">Объект, проверяющий автоматы.</param>
 		public void RegisterChecker(IAutomatonChecker checker)
 		{
-			// Changing the checkers does not reset m_IsValid, so a system already validated is not
-			// checked again with a new checker.
+			// A new checker resets m_IsValid, so a system already validated is checked again
+			// with it before the next run.
 			if (m_Checkers.Contains(checker))
 				throw new AutomatonException("Данный объект, проверяющий автомат, уже зарегистрирован.");
 			
 			m_Checkers.Add(checker);
+			m_IsValid = false;
 		}
 
 		/// <summary>
@@ -465,11 +481,11 @@ namespace LoCoL
 			Timer timer = new Timer(new TimerCallback(TimerCallback),
 				new TimerCallbackState(automatsID, NotificationType.Message),
 				millisec, millisec);
-			// Timer IDs start at 1 and are never reused; they are assigned outside the lock, so
-			// concurrent calls can race.
-			m_NextTimerID++;
-			m_Timers[m_NextTimerID] = timer;
-			return m_NextTimerID;
+			// Timer IDs start at 1 and are never reused; they are taken atomically, so concurrent
+			// calls get different IDs.
+			int timerID = Interlocked.Increment(ref m_NextTimerID);
+			m_Timers[timerID] = timer;
+			return timerID;
 		}
 
 		public int SetRunTimer(int[] automatsID, int millisec)
@@ -477,9 +493,9 @@ namespace LoCoL
 			Timer timer = new Timer(new TimerCallback(TimerCallback),
 				new TimerCallbackState(automatsID, NotificationType.NotSpecified),
 				millisec, millisec);
-			m_NextTimerID++;
-			m_Timers[m_NextTimerID] = timer;
-			return m_NextTimerID;
+			int timerID = Interlocked.Increment(ref m_NextTimerID);
+			m_Timers[timerID] = timer;
+			return timerID;
 		}
 
 		public int SetEventTimer(int[] automatsID, int millisec)
@@ -487,9 +503,9 @@ namespace LoCoL
 			Timer timer = new Timer(new TimerCallback(TimerCallback),
 				new TimerCallbackState(automatsID, NotificationType.Event),
 				millisec, millisec);
-			m_NextTimerID++;
-			m_Timers[m_NextTimerID] = timer;
-			return m_NextTimerID;
+			int timerID = Interlocked.Increment(ref m_NextTimerID);
+			m_Timers[timerID] = timer;
+			return timerID;
 		}
 
 		public void KillTimer(int timerID)

@@ -42,6 +42,8 @@ namespace LoCoL.Tests
 
 			Assert.Throws<AutomatonManagerException>(() => m.SendMessage(0, 99));
 			Assert.Throws<AutomatonManagerException>(() => m.RaiseEvent(0, 99));
+			Assert.Throws<AutomatonManagerException>(() => m.RaiseEvent(9, 0));
+			Assert.False(m.IsCycle);
 			Assert.Throws<SendNotificationActionException>(() => new SendNotificationAction(0, NotificationType.NotSpecified, 0));
 		}
 	}

@@ -38,6 +38,12 @@ namespace LoCoL.Tests
 
 			io.Inputs = new[] { true, true, false };
 			Assert.Throws<AutomatonException>(() => m.Run(0));
+
+			Assert.False(m.IsCycle);
+			m.Reset();
+			io.Inputs[1] = false;
+			m.Run(0);
+			Assert.Equal(1, a.CurrentState.ID);
 		}
 
 		[Fact]
