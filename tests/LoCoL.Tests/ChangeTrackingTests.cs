@@ -1,5 +1,6 @@
 using System;
 using LoCoL;
+using LoCoL.Collections;
 using LoCoL.Exceptions;
 using Xunit;
 
@@ -25,6 +26,7 @@ namespace LoCoL.Tests
 				() => a.Transitions[0].Condition = Model.X(1),
 				() => a.Transitions[0].Priority = 2,
 				() => a.States[1].Actions.Add(a.OutputActions[1]),
+				() => a.States[1].Actions.Clear(),
 			};
 			foreach (Action edit in edits)
 			{
@@ -48,6 +50,20 @@ namespace LoCoL.Tests
 			m.Automatons[0].States[1].Actions.Add(new OutputAction(8, "z8"));
 			io.Inputs[0] = true;
 			Assert.Throws<CheckValidException>(() => m.Run(0));
+		}
+
+		[Fact]
+		public void GroupForwardsChangesOfItsStates()
+		{
+			State s = new State(0, "s0");
+			StateSet states = new StateSet();
+			states.Add(s);
+			StateGroup g = new StateGroup(0, "g", states);
+			int changed = 0;
+			g.Changed += delegate { changed++; };
+
+			s.Actions.Add(new OutputAction(1, "z1"));
+			Assert.Equal(1, changed);
 		}
 	}
 }

@@ -103,8 +103,8 @@ namespace LoCoL.Collections
 		/// </summary>
 		public void Clear()
 		{
-			// Clear does not raise Changed, unlike Add and Remove.
 			m_Array.Clear();
+			RaiseChangedEvent( this, ChangedEventArgs.Empty );
 		}
 
 		/// <summary>

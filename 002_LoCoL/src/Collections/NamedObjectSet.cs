@@ -23,9 +23,11 @@ namespace LoCoL.Collections
 
 		public NamedObjectSet(NamedObjectSet namedObjectSet)
 		{
-			// Shallow copy: the items are shared, but their Changed subscriptions are not moved to
-			// the new set.
+			// Shallow copy: the items are shared, and the new set subscribes to their Changed too.
 			m_Values = (Hashtable)namedObjectSet.m_Values.Clone();
+			foreach(NamedObject namedObject in m_Values.Values)
+				if(namedObject is IChangeable)
+					((IChangeable)namedObject).Changed += new ChangedEventHandler(RaiseChangedEvent);
 		}
 
 		protected NamedObjectSet(SerializationInfo info, StreamingContext context)
@@ -73,6 +75,9 @@ namespace LoCoL.Collections
 
 		public void Clear()
 		{
+			foreach(NamedObject namedObject in m_Values.Values)
+				if(namedObject is IChangeable)
+					((IChangeable)namedObject).Changed -= new ChangedEventHandler(RaiseChangedEvent);
 			m_Values.Clear();
 			RaiseChangedEvent(this, ChangedEventArgs.Empty);
 		}
