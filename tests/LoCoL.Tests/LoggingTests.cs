@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Xml;
 using LoCoL;
@@ -74,6 +75,7 @@ namespace LoCoL.Tests
 			DefaultLogDetailer detailer = new DefaultLogDetailer(true);
 			detailer.IsEnabledInputInquire = false;
 			detailer.EnableAutomaton(1, false);
+			detailer.EnableAutomaton(1, false);
 			logger.LogDetailer = detailer;
 			RunBoth(m);
 			Assert.Equal("[{T>}]", Kinds(writer));
@@ -98,6 +100,16 @@ namespace LoCoL.Tests
 
 			m.Run(0);
 			Assert.Equal(log, text.ToString());
+		}
+
+		[Fact]
+		public void FinalizerOfUndisposedXmlLoggerSurvivesClosedStream()
+		{
+			MemoryStream stream = new MemoryStream();
+			XmlLogger logger = new XmlLogger(new XmlTextWriter(stream, Encoding.UTF8), TwoAutomata());
+			stream.Close();
+
+			typeof(XmlLogger).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(logger, null);
 		}
 	}
 }

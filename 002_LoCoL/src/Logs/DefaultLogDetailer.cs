@@ -49,12 +49,11 @@ namespace LoCoL.Logs
 		public void EnableAutomaton(int automatonNo, bool enable)
 		{
 			// Setting an automaton back to the default drops it from the exception table, and
-			// anything else adds it. Hashtable.Add throws if the number is already there, so
-			// changing the same automaton twice in the same direction fails.
+			// anything else puts it there; repeating a call changes nothing.
 			if(IsDefaultAutomaonEnabled == enable)
 				m_Automaton.Remove(automatonNo);
 			else
-				m_Automaton.Add(automatonNo, m_Object);
+				m_Automaton[automatonNo] = m_Object;
 		}
 
 		public bool IsEnabledAutomaton(int automatonNo)

@@ -69,13 +69,21 @@ namespace LoCoL.Logs
 		}
 
 		/// <summary>
-		/// Calling Dispose from the finalizer writes to the XmlWriter, which the garbage collector
-		/// may already have finalized.
+		/// Calling Dispose from the finalizer writes to the XmlWriter, whose stream the garbage
+		/// collector may already have finalized.
 		/// </summary>
 		~XmlLogger()
 		{
 			// To make sure resources will be disposed if programmer forget
-			Dispose();
+			try
+			{
+				Dispose();
+			}
+			catch (ObjectDisposedException)
+			{
+				// Поток уже закрыт: конец журнала записать некуда, а исключение
+				// в потоке финализатора завершило бы процесс.
+			}
 		}
 
 		#endregion
