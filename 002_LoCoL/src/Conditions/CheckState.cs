@@ -74,7 +74,7 @@ namespace LoCoL.Conditions
 				throw new CheckValidException("Менеджер автоматов не содержит автомат с ID==" + this[0] + ".");
 
 			if (checkedAutomaton.States[(int)this[1]]==null)
-				throw new CheckValidException("Автомат " + automaton.ToString() +
+				throw new CheckValidException("Автомат " + checkedAutomaton.ToString() +
 					" не содержит состояния с ID==" + this[1] + ".");
 		}
 
