@@ -435,8 +435,9 @@ namespace LoCoL
 		public void Run(int automatonID)
 		{
 			// With an empty queue the reserved notification (ID 0) is delivered, so a plain run
-			// always has a notification. Проверка и извлечение идут под одной блокировкой, чтобы
-			// два таймера не извлекли одно сообщение.
+			// always has a notification.
+			// Проверка и извлечение идут под одной блокировкой, чтобы два таймера
+			// не извлекли одно и то же сообщение.
 			lock(this)
 			{
 				int messageID = (MessageQueue(automatonID).Count == 0) ?
