@@ -175,7 +175,7 @@ namespace LoCoL
 		}
 
 
-		void EndCycleEventHandler( AutomatonManager manger )
+		void EndCycleEventHandler( AutomatonManager manager )
 		{
 			m_InputVariablesResults.Clear();
 		}

@@ -11,11 +11,11 @@ namespace LoCoL.Logs
 	{
 		/// <summary>
 		/// Holds only the exceptions to the default: automaton numbers whose enabled state differs
-		/// from IsDefaultAutomaonEnabled. The value is a shared placeholder.
+		/// from IsDefaultAutomatonEnabled. The value is a shared placeholder.
 		/// </summary>
 		private Hashtable m_Automaton;
 		private object m_Object;
-		private bool m_IsDefaultAutomaonEnabled;
+		private bool m_IsDefaultAutomatonEnabled;
 		private bool m_EnabledBeginCycle;
 		private bool m_EnabledBeginNotificationProcessing;
 		private bool m_EnabledInputInquire;
@@ -28,11 +28,11 @@ namespace LoCoL.Logs
 		private bool m_EnabledEndCycle;
 
 
-		public DefaultLogDetailer(bool isDefaultAutomaonEnabled)
+		public DefaultLogDetailer(bool isDefaultAutomatonEnabled)
 		{
 			m_Automaton = new Hashtable();
 			m_Object = new object();
-			m_IsDefaultAutomaonEnabled = isDefaultAutomaonEnabled;
+			m_IsDefaultAutomatonEnabled = isDefaultAutomatonEnabled;
 			m_EnabledBeginCycle = true;
 			m_EnabledBeginNotificationProcessing = true;
 			m_EnabledInputInquire = true;
@@ -50,7 +50,7 @@ namespace LoCoL.Logs
 		{
 			// Setting an automaton back to the default drops it from the exception table, and
 			// anything else puts it there; repeating a call changes nothing.
-			if(IsDefaultAutomaonEnabled == enable)
+			if(IsDefaultAutomatonEnabled == enable)
 				m_Automaton.Remove(automatonNo);
 			else
 				m_Automaton[automatonNo] = m_Object;
@@ -60,12 +60,12 @@ namespace LoCoL.Logs
 		{
 			// XOR flips the default for listed automatons. With default true, a listed automaton
 			// is disabled; with default false, only listed ones are enabled.
-			return m_Automaton.ContainsKey(automatonNo) ^ IsDefaultAutomaonEnabled;
+			return m_Automaton.ContainsKey(automatonNo) ^ IsDefaultAutomatonEnabled;
 		}
 
-		public bool IsDefaultAutomaonEnabled
+		public bool IsDefaultAutomatonEnabled
 		{
-			get{ return m_IsDefaultAutomaonEnabled; }
+			get{ return m_IsDefaultAutomatonEnabled; }
 		}
 
 		public bool IsEnabledBeginCycle
@@ -122,11 +122,7 @@ namespace LoCoL.Logs
 			set{ m_EnabledEndNotificationProcessing = value; }
 		}
 	
-		/// <summary>
-		/// Backs both the public flag and ILogDetailer.IsEnabledEndCycle; renaming it means
-		/// updating that call as well.
-		/// </summary>
-		public bool IsEnabledEndCycleg
+		public bool IsEnabledEndCycle
 		{
 			get{ return m_EnabledEndCycle; }
 			set{ m_EnabledEndCycle = value; }
@@ -188,7 +184,7 @@ namespace LoCoL.Logs
 
 		bool ILogDetailer.IsEnabledEndCycle(AutomatonManager manager)
 		{
-			return IsEnabledEndCycleg;
+			return IsEnabledEndCycle;
 		}
 
 		#endregion
