@@ -187,7 +187,7 @@ namespace LoCoL
 				ArrayList tr = new ArrayList();
 
 				foreach ( Transition t in this.Transitions )
-					if ( !t.IsFromGroup && ( t.From == state.ID ) || t.IsFromGroup && this.Groups[t.From].States.Contains( (State) state ) )
+					if ( !t.IsFromGroup && ( t.From == state.ID ) || t.IsFromGroup && this.Groups[t.From].States.Contains( state ) )
 					{
 						int i = 0;
 						// Insertion sort by ascending priority; equal priorities keep insertion

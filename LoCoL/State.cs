@@ -18,7 +18,7 @@ namespace LoCoL
 		public State(int id, string name, AutomatonActionArray actions) : base(id, name)
 		{
 			// Copies the given actions so later changes by the caller do not affect this state.
-			m_Actions = actions == null ? new AutomatonActionArray() : (AutomatonActionArray)actions.Clone();
+			m_Actions = actions == null ? new AutomatonActionArray() : actions.Clone();
 			m_Actions.Changed += new ChangedEventHandler(RaiseChangedEvent);
 		}
 
@@ -46,10 +46,9 @@ namespace LoCoL
 			if(args.Length != 1 || ! (args[0] is Automaton))
 				throw new CheckValidException("Метод " + GetType().Name + "." + MethodBase.GetCurrentMethod().Name + " требует единственный параметр типа Automaton.");
 			Automaton automaton = (Automaton)args[0];
-			// Every action has to implement IValidCheckable, otherwise the cast throws.
 			foreach(IAutomatonAction action in Actions)
 			{
-				((IValidCheckable)action).CheckValid(automaton);
+				action.CheckValid(automaton);
 			}
 		}
 

@@ -31,7 +31,7 @@ namespace LoCoL
 					// Every entry gets a leading ", " and Substring(2) removes the first one. For
 					// example, with states s1 and s2 the string ", s1, s2" becomes "s1, s2".
 					foreach(State state in states) list += ", " + state.ToString();
-					throw new CheckValidException("В автомате " + automaton.ToString() + " обнаружены недостижимые состояния: " + list.Substring(2).ToString() + ".");
+					throw new CheckValidException("В автомате " + automaton.ToString() + " обнаружены недостижимые состояния: " + list.Substring(2) + ".");
 				}
 			}
 		}

@@ -46,22 +46,21 @@ namespace LoCoL_Demo_Create
 			//добавление переходов	
 			#region Переходы
 			a1.Transitions.Add(new LoCoL.Transition(0, "0->0", 0, 0));
-			// Transitions are looked up by list position right after each Add, so every transition
-			// id must equal its position; inserting or reordering transitions would attach
-			// conditions to the wrong one.
+			// The indexer looks a transition up by its ID, so the condition and actions are set on
+			// the transition that was just added.
 			a1.Transitions[0].Condition = isz;
 
 			a1.Transitions.Add(new LoCoL.Transition(1, "0->1", 0, 1));
 			a1.Transitions[1].Condition = !isz & !idg & !isp;
-			a1.Transitions[1].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[1].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(2, "0->2", 0, 2));
 			a1.Transitions[2].Condition = isp;
-			a1.Transitions[2].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[2].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(3, "0->3", 0, 3));
 			a1.Transitions[3].Condition = idg;
-			a1.Transitions[3].Actions.Add((LoCoL.IAutomatonAction) oab);
+			a1.Transitions[3].Actions.Add(oab);
 
 			a1.Transitions.Add(new LoCoL.Transition(4, "1->0", 1, 0));
 			a1.Transitions[4].Condition = isz;
@@ -71,50 +70,50 @@ namespace LoCoL_Demo_Create
 			// word has started, later digits are printed as they come instead of being buffered;
 			// "a12" comes out as "a12".
 			a1.Transitions[5].Condition = !isz & !isp;
-			a1.Transitions[5].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[5].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(6, "1->2", 1, 2));
 			a1.Transitions[6].Condition = isp;
-			a1.Transitions[6].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[6].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(7, "2->0", 2, 0));
 			a1.Transitions[7].Condition = isz;
 
 			a1.Transitions.Add(new LoCoL.Transition(8, "2->1", 2, 1));
 			a1.Transitions[8].Condition = !isz & !idg & !isp;
-			a1.Transitions[8].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[8].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(9, "2->2", 2, 2));
 			a1.Transitions[9].Condition = isp;
-			a1.Transitions[9].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[9].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(10, "2->3", 2, 3));
 			a1.Transitions[10].Condition = idg;
-			a1.Transitions[10].Actions.Add((LoCoL.IAutomatonAction) oab);
+			a1.Transitions[10].Actions.Add(oab);
 
 			a1.Transitions.Add(new LoCoL.Transition(11, "3->0", 3, 0));
 			a1.Transitions[11].Condition = isz;
 			// A digit run is reversed only when it ends at a space or at the end of the text; "123
 			// " prints "321 ".
-			a1.Transitions[11].Actions.Add((LoCoL.IAutomatonAction) orb);
+			a1.Transitions[11].Actions.Add(orb);
 
 			a1.Transitions.Add(new LoCoL.Transition(12, "3->1", 3, 1));
 			a1.Transitions[12].Condition = !isz & !idg & !isp;
 			// A digit run followed by another character is printed in its original order before
 			// that character, so "12a" comes out as "12a".
-			a1.Transitions[12].Actions.Add((LoCoL.IAutomatonAction) opo);
-			a1.Transitions[12].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[12].Actions.Add(opo);
+			a1.Transitions[12].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(13, "3->2", 3, 2));
 			a1.Transitions[13].Condition = isp;
 			// The buffer is flushed before the space itself is printed, keeping the original
 			// character order.
-			a1.Transitions[13].Actions.Add((LoCoL.IAutomatonAction) orb);
-			a1.Transitions[13].Actions.Add((LoCoL.IAutomatonAction) opb);
+			a1.Transitions[13].Actions.Add(orb);
+			a1.Transitions[13].Actions.Add(opb);
 
 			a1.Transitions.Add(new LoCoL.Transition(14, "3->3", 3, 3));
 			a1.Transitions[14].Condition = idg;
-			a1.Transitions[14].Actions.Add((LoCoL.IAutomatonAction) oab);
+			a1.Transitions[14].Actions.Add(oab);
 			#endregion
 			//второй автомат – подсчет слов
 			LoCoL.Automaton a2 = new LoCoL.Automaton(2, "Подсчет слов");
@@ -134,7 +133,7 @@ namespace LoCoL_Demo_Create
 			a2.Transitions[1].Condition = !isz & !isp;
 			// The count rises only on entering a word, so "ab  cd" counts 2 no matter how many
 			// spaces lie between words.
-			a2.Transitions[1].Actions.Add((LoCoL.IAutomatonAction) owc);
+			a2.Transitions[1].Actions.Add(owc);
 
 			a2.Transitions.Add(new LoCoL.Transition(2, "Петля на слове", 1, 1));
 			a2.Transitions[2].Condition = !isp;
@@ -152,23 +151,23 @@ namespace LoCoL_Demo_Create
 			//состояния
 			a3.States.Add(new LoCoL.State(0, "Основное состояние"));
 			a3.States.Add(new LoCoL.State(1, "Процесс завершен"));
-			a3.States[1].Actions.Add((LoCoL.IAutomatonAction) ont);
+			a3.States[1].Actions.Add(ont);
 			//переходы
 			a3.Transitions.Add(new LoCoL.Transition(0, "Петля на основном состоянии", 0, 0));
 			a3.Transitions[0].Condition = !isz;
 			// Both automata are notified before the advance action, so they see the same current
 			// character before the loop moves on.
-			a3.Transitions[0].Actions.Add((LoCoL.IAutomatonAction) (LoCoL.SendNotificationAction) a1);
-			a3.Transitions[0].Actions.Add((LoCoL.IAutomatonAction) (LoCoL.SendNotificationAction) a2);
-			a3.Transitions[0].Actions.Add((LoCoL.IAutomatonAction) ogo);
+			a3.Transitions[0].Actions.Add((LoCoL.SendNotificationAction) a1);
+			a3.Transitions[0].Actions.Add((LoCoL.SendNotificationAction) a2);
+			a3.Transitions[0].Actions.Add(ogo);
 
 			a3.Transitions.Add(new LoCoL.Transition(1, "Встреча нулевого символа", 0, 1));
 			a3.Transitions[1].Condition = isz;
 			// On the zero character the other automata are still notified, so a1 can flush a
 			// pending digit buffer, but no advance is added, and state 1 performs the completion
 			// action.
-			a3.Transitions[1].Actions.Add((LoCoL.IAutomatonAction) (LoCoL.SendNotificationAction) a1);
-			a3.Transitions[1].Actions.Add((LoCoL.IAutomatonAction) (LoCoL.SendNotificationAction) a2);
+			a3.Transitions[1].Actions.Add((LoCoL.SendNotificationAction) a1);
+			a3.Transitions[1].Actions.Add((LoCoL.SendNotificationAction) a2);
 			//добавляем все автоматы
 			am.Automatons.Add(a3);
 			am.Automatons.Add(a1);
